@@ -1,0 +1,7 @@
+public enum RequestMethod
+{
+    GET,
+    POST,
+    PUT,
+    PATCH,
+}
