@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using TMPro;
 using UnityEngine.SceneManagement;
-using Environment = IxroRix.Environments.Environment;
 using Xunit;
+using Environment = IxroRix.Environments.Environment;
 
 // The parts keep static state, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
