@@ -12,17 +12,17 @@ public class VersionView : MonoBehaviour
 
     void Start()
     {
-        var statusText = ((Application.version) ?? "");
+        var versionText = Application.version ?? "";
         // EnvironmentName is null when no Environment singleton exists, so the stage is then
         // appended as "-".
         if(IxroRix.Environments.Environment.EnvironmentName != IxroRix.Environments.Environment.EnvironmentType.Production.ToString())
         {
-            statusText += "-" + IxroRix.Environments.Environment.EnvironmentName;
+            versionText += "-" + IxroRix.Environments.Environment.EnvironmentName;
         }
         if(!string.IsNullOrEmpty(IxroRix.Environments.BuildPath.Path))
         {
-            statusText += "-" + IxroRix.Environments.BuildPath.Path;
+            versionText += "-" + IxroRix.Environments.BuildPath.Path;
         }
-        text.text = statusText;
+        text.text = versionText;
     }
 }
