@@ -12,9 +12,10 @@ namespace IxroRix.API
     public class RequestHandler
     {
         /// <summary>
-        /// Both branches give true, so every request and response is logged in every build.
+        /// The editor follows logAllInEditor and other builds log everything; as logAllInEditor is
+        /// true, every request and response is logged in every build.
         /// </summary>
-        static readonly bool logAll = Application.isEditor ? true : true;
+        static readonly bool logAll = Application.isEditor ? logAllInEditor : true;
         const bool logAllInEditor = true;
         static bool shouldPrintHeader => Debug.isDebugBuild || Application.isEditor;
 
@@ -123,8 +124,8 @@ namespace IxroRix.API
             sb.AppendLine($"method={requestMethod}");
             sb.AppendLine("header=" + GetHeaderText(header));
             sb.AppendLine("body=" + body);
-            sb.AppendLine($"{nameof(request.responseCode)}={request.responseCode }");
-            sb.AppendLine($"responseText=" + request.downloadHandler.text);
+            sb.AppendLine($"{nameof(request.responseCode)}={request.responseCode}");
+            sb.AppendLine("responseText=" + request.downloadHandler.text);
             Debug.Log(sb.ToString());
         }
 
